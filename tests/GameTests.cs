@@ -1,0 +1,228 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// One test a job of ../shared/JOBS.md, driven through the example host as a user types it.
+/// </summary>
+public class GameTests
+{
+    /// <summary>
+    /// A new run of the game: statics as a fresh process has them, saved progress wiped unless kept.
+    /// </summary>
+    static string NewRun(bool keepSaved = false)
+    {
+        if (!keepSaved)
+        {
+            File.Delete("PlayerPrefs.txt");
+        }
+        PlayerInfo.instantiatedGameObject = false;
+        AdColony.videoAvailable = true;
+        BikeFuel.doubleFuel = false;
+        BikeFuel.powerShift = 0;
+        ObjectivesManagerScript.isVehicleNeedInstantiation = false;
+        return Capture(Program.Start);
+    }
+
+    static string Run(params string[] lines)
+    {
+        return Capture(() => Array.ForEach(lines, Program.Do));
+    }
+
+    static string Capture(Action action)
+    {
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
+    }
+
+    /// <summary>A live object by name, shown or not.</summary>
+    static GameObject Get(string name)
+    {
+        return Engine.objects.Single(o => o.name == name);
+    }
+
+    static bool Shown(string name)
+    {
+        return GameObject.Find(name) != null;
+    }
+
+    static string TextOf(string name)
+    {
+        return Get(name).GetComponent<Text>().text;
+    }
+
+    static float SliderOf(string name)
+    {
+        return Get(name).GetComponent<Slider>().value;
+    }
+
+    [Fact]
+    public void StartMakesOneManagerShowsTheMenuAndPreselectsVehicleZeroOnFirstLaunch()
+    {
+        string output = NewRun();
+
+        Assert.Single(Engine.objects, o => o.name == "playScreenManager");
+        Assert.Contains("AdmobManager: banner requested\nAdmobManager: banner shown\nAdmobManager: interstitial requested", output);
+        Assert.True(Shown("playScreenPanel") && Shown("Camera_0"));
+        Assert.False(Get("vehicleSelectionScreenPanel").activeSelf || Get("quitScreenPanel").activeSelf || Get("loadingpanel").activeSelf);
+        Assert.Equal("0%", TextOf("refuelPercentageText"));
+        Assert.True(Get("vehicle0").activeSelf);
+        Assert.False(PlayerInfo.isGameStartedForFirstTime);
+    }
+
+    [Fact]
+    public void PlayOpensTheGarageAndBackReturnsToTheMenu()
+    {
+        NewRun();
+
+        string output = Run("OnPlayButton");
+        Assert.True(Shown("vehicleSelectionScreenPanel"));
+        Assert.False(Shown("playScreenPanel") || Shown("Camera_0"));
+        Assert.Contains("AudioSource.PlayOneShot: click", output);
+        Assert.Contains("IAS_Manager: main banners reset", output);
+
+        output = Run("backButtonFun");
+        Assert.True(Shown("playScreenPanel") && Shown("Camera_0"));
+        Assert.False(Shown("vehicleSelectionScreenPanel"));
+        Assert.Contains("AudioSource.PlayOneShot: warning", output);
+    }
+
+    [Fact]
+    public void LinksOpenTheirAddresses()
+    {
+        NewRun();
+
+        string output = Run("OnMoreGames", "rateMeButton", "privacyPolicy");
+
+        Assert.Equal(3, output.Split('\n').Count(l => l.StartsWith("Application.OpenURL: http")));
+    }
+
+    [Fact]
+    public void EscapeOpensAndClosesTheQuitDialogAndYesQuits()
+    {
+        NewRun();
+
+        Run("Escape");
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(Shown("quitScreenPanel"));
+        Run("Escape");
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(Shown("quitScreenPanel"));
+
+        Run("Escape", "noButton");
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(Shown("quitScreenPanel"));
+        Run("Escape");
+        Assert.True(Shown("quitScreenPanel"));
+
+        Assert.Contains("Application.Quit", Run("yesButton"));
+        Assert.True(Engine.quit);
+    }
+
+    [Fact]
+    public void GarageShowsOneVehicleWithItsStatsAndPriceOrFree()
+    {
+        NewRun();
+        Run("PlayerInfo.totalCash=250", "OnPlayButton", "vehiceThreeButtonFun");
+
+        Assert.Equal(new[] { "vehicle3" }, Enumerable.Range(0, 7).Select(i => "vehicle" + i).Where(Shown));
+        Assert.True(Shown("vehicleButtonHighlight3") && Shown("buyButton"));
+        Assert.False(Shown("vehicleButtonHighlight0") || Shown("nextButton"));
+        Assert.Equal(new float[] { 6, 5, 7 }, new[] { SliderOf("accelerationSlider"), SliderOf("handlingSlider"), SliderOf("topSpeedSlider") });
+        Assert.Equal("$3000", TextOf("vehiclePriceValueText"));
+        Assert.Equal("$250", TextOf("totalCashValueText"));
+        Assert.Equal(0, PlayerInfo.currentVehicle);
+
+        Run("vehiceZeroButton");
+        Assert.Equal("Free", TextOf("vehiclePriceValueText"));
+        Assert.True(Shown("nextButton") && Shown("vehicle0"));
+        Assert.False(Shown("buyButton"));
+    }
+
+    [Fact]
+    public void BuyTakesExactCashAndUnlocksButTooLittleShowsTheError()
+    {
+        NewRun();
+        Run("PlayerInfo.totalCash=3000", "OnPlayButton", "vehiceThreeButtonFun", "buyButtonFun");
+
+        Assert.Equal(0, PlayerInfo.totalCash);
+        Assert.Equal(1, PlayerInfo.unlockedVehicles[3]);
+        Assert.Equal(3, PlayerInfo.currentVehicle);
+        Assert.Equal("Free", TextOf("vehiclePriceValueText"));
+        Assert.True(Shown("nextButton"));
+        Assert.Contains("currentVehicle=3", File.ReadAllText("PlayerPrefs.txt"));
+
+        Run("vehiceFourButtonFun", "buyButtonFun");
+        Assert.True(Shown("errorDialogWindow"));
+        Assert.Equal(0, PlayerInfo.unlockedVehicles[4]);
+        Assert.Equal(3, PlayerInfo.currentVehicle);
+        Run("errorContinueButtonFun");
+        Assert.False(Shown("errorDialogWindow"));
+    }
+
+    [Fact]
+    public void ProgressIsReadBackOnTheNextStartAndDeleteAndLoadReset()
+    {
+        NewRun();
+        Run("PlayerInfo.totalCash=1500", "OnPlayButton", "vehiceOneButtonFun", "buyButtonFun");
+
+        NewRun(keepSaved: true);
+        Assert.Equal(500, PlayerInfo.totalCash);
+        Assert.Equal(new[] { 1, 1, 0, 0, 0, 0, 0 }, PlayerInfo.unlockedVehicles);
+        Assert.Equal(1, PlayerInfo.currentVehicle);
+        Assert.False(Get("vehicle0").activeSelf);
+
+        Run("deleteButton");
+        NewRun(keepSaved: true);
+        Assert.Equal(0, PlayerInfo.totalCash);
+        Assert.Equal(new[] { 1, 0, 0, 0, 0, 0, 0 }, PlayerInfo.unlockedVehicles);
+
+        Run("loadButton");
+        NewRun(keepSaved: true);
+        Assert.Equal(10000, PlayerInfo.totalCash);
+    }
+
+    [Fact]
+    public void DriveControlsShowControlTwoFirstAndSwap()
+    {
+        NewRun();
+        Run("OnPlayButton", "nextButtonFun", "wait 3.2");
+
+        Assert.True(Get("control2").activeSelf);
+        Assert.False(Get("control1").activeSelf);
+        Run("changeControls");
+        Assert.True(Get("control1").activeSelf);
+        Assert.False(Get("control2").activeSelf);
+        Run("changeControls");
+        Assert.True(Get("control2").activeSelf);
+        Assert.False(Get("control1").activeSelf);
+    }
+
+    [Fact]
+    public void FollowCameraReadsTheDistanceToTheTargetAndFollowsIt()
+    {
+        NewRun();
+        Run("OnPlayButton", "nextButtonFun", "wait 0.1");
+
+        Transform camera = Get("followCamera").transform;
+        Assert.Equal(((float)Math.Sqrt(8) - 1).ToString("F1"), TextOf("distanceText"));
+        Assert.Equal(new Vector3(2, 2, 10), camera.position);
+        Assert.Equal(-1 / Math.Sqrt(2), camera.forward.x, 5);
+        Assert.Equal(-1 / Math.Sqrt(2), camera.forward.y, 5);
+    }
+}
