@@ -49,7 +49,7 @@ public static class Program
         }
         else if (words[0] == "wait")
         {
-            for (float left = float.Parse(words[1], CultureInfo.InvariantCulture); left > 0.001f; left -= 0.02f)
+            for (double left = double.Parse(words[1], CultureInfo.InvariantCulture); left > 0.001; left -= 0.02)
             {
                 Engine.Frame();
             }
@@ -64,7 +64,7 @@ public static class Program
             {
                 field.SetValue(target, value);
             }
-            Engine.Frame();
+            Settle();
         }
         else
         {
@@ -72,7 +72,7 @@ public static class Program
             {
                 script.GetType().GetMethod(words[0], Type.EmptyTypes)?.Invoke(script, null);
             }
-            Engine.Frame();
+            Settle();
         }
     }
 
@@ -85,6 +85,18 @@ public static class Program
             o.GetComponent<Text>() != null ? o.name + " \"" + o.GetComponent<Text>().text + "\""
             : o.GetComponent<Slider>() != null ? o.name + " " + o.GetComponent<Slider>().value
             : o.name));
+    }
+
+    /// <summary>
+    /// Runs a frame, and one more while a scene load waits, so the screen shows the loaded scene.
+    /// </summary>
+    static void Settle()
+    {
+        do
+        {
+            Engine.Frame();
+        }
+        while (Engine.pendingLevel >= 0);
     }
 
     static Component[] Live()

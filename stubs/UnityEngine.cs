@@ -279,12 +279,12 @@ namespace UnityEngine
             {
                 Send(script, "Update");
             }
-            foreach (var invoke in invokes.Where(i => i.due <= time).ToList())
+            foreach (var invoke in invokes.Where(i => i.due <= time + 0.0001).ToList())
             {
                 invokes.Remove(invoke);
                 Send(invoke.owner, invoke.method);
             }
-            foreach (var routine in routines.Where(r => r.due <= time).ToList())
+            foreach (var routine in routines.Where(r => r.due <= time + 0.0001).ToList())
             {
                 routines.Remove(routine);
                 Step(routine.owner, routine.routine);

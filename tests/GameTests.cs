@@ -198,6 +198,62 @@ public class GameTests
     }
 
     [Fact]
+    public void NextLoadsTheLevelAndBringsBackControlsAndCarAfterTheAdvert()
+    {
+        NewRun();
+        Run("OnPlayButton", "nextButtonFun");
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.True(Shown("loadingpanel") && Shown("loadingAdvert"));
+
+        Run("wait 0.9");
+        Assert.True(Shown("loadingpanel"));
+        Run("wait 0.1");
+        Assert.False(Shown("loadingpanel"));
+
+        Assert.DoesNotContain("interstitial shown", Run("wait 1.9"));
+        Assert.False(Shown("GUI_Controls"));
+        Assert.Contains("AdmobManager: interstitial shown", Run("wait 0.2"));
+        Assert.False(Shown("GUI_Controls"));
+        Run("wait 0.1");
+        Assert.True(Shown("GUI_Controls") && Shown("CAR"));
+        Assert.False(Shown("loadingAdvert"));
+    }
+
+    [Fact]
+    public void GarageButtonFromTheLevelReloadsSceneZeroWithTheGarageOpen()
+    {
+        NewRun();
+        Run("OnPlayButton", "nextButtonFun", "wait 3.2", "UIManager.garrageButton=true");
+
+        Assert.Equal(0, Application.loadedLevel);
+        Assert.True(Shown("vehicleSelectionScreenPanel"));
+        Assert.False(Shown("playScreenPanel") || Shown("loadingpanel") || Get("Camera_0").activeSelf);
+        Assert.Single(Engine.objects, o => o.name == "playScreenManager");
+
+        Run("nextButtonFun");
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.True(Shown("loadingpanel"));
+        Assert.False(Shown("GUI_Controls"));
+    }
+
+    [Fact]
+    public void LevelFlagsRunOnceAndCheckRestartKeepsControlsOnForAWhile()
+    {
+        NewRun();
+        Run("OnPlayButton", "nextButtonFun", "UIManager.objectiveFuel=true");
+        var ui = Get("playScreenManager").GetComponent<UIManager>();
+        Assert.False(UIManager.objectiveFuel);
+        Assert.False(ui.interStitialCheck);
+
+        Run("UIManager.checkRestart=true");
+        Assert.True(Shown("GUI_Controls"));
+        Run("wait 0.2");
+        Assert.True(ui.checkRestart);
+        Run("wait 0.1");
+        Assert.False(ui.checkRestart);
+    }
+
+    [Fact]
     public void DriveControlsShowControlTwoFirstAndSwap()
     {
         NewRun();

@@ -15,6 +15,7 @@ public class instantiateGameManager : MonoBehaviour {
             PlayerInfo.instantiatedGameObject = true;
             GameObject gManager = Instantiate(playScreenManager);
             gManager.name = "playScreenManager";
+            DontDestroyOnLoad(gManager);
         }
     }
 	
