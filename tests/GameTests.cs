@@ -198,6 +198,63 @@ public class GameTests
     }
 
     [Fact]
+    public void GarageVideoPaysOneHundredSavedOrGivesWayToItsMessage()
+    {
+        NewRun();
+        Run("OnPlayButton", "watchVideoButtonFun", "watchVideoButtonFun");
+        Assert.Equal("$200", TextOf("totalCashValueText"));
+        NewRun(keepSaved: true);
+        Assert.Equal(200, PlayerInfo.totalCash);
+
+        Run("OnPlayButton", "AdColony.videoAvailable=false", "watchVideoButtonFun");
+        Assert.Equal(200, PlayerInfo.totalCash);
+        Assert.True(Shown("videoNotAvailableText"));
+        Assert.False(Shown("watchVideoAddButton"));
+        Run("wait 2.9");
+        Assert.True(Shown("videoNotAvailableText"));
+        Run("wait 0.1");
+        Assert.True(Shown("watchVideoAddButton"));
+        Assert.False(Shown("videoNotAvailableText"));
+    }
+
+    [Fact]
+    public void RefuelFillsThenContinueOrAVideoDoublesTheFuel()
+    {
+        NewRun();
+        Run("OnPlayButton", "nextButtonFun", "wait 3.2");
+        Assert.Contains("AdmobManager: banner shown", Run("UIManager.bikeFuel=true"));
+        Assert.True(Shown("refuelWindow") && Shown("refuelText"));
+        Assert.False(Shown("GUI_Controls") || Shown("CAR") || Shown("refuelContinueButton"));
+        Run("wait 4.8");
+        Assert.InRange(SliderOf("reFuelSlider"), 95, 99);
+        Assert.False(Shown("refuelContinueButton"));
+        Run("wait 0.3");
+        Assert.True(Shown("refuelContinueButton") && Shown("watchVideoAddButton_FuelScreen"));
+        Assert.False(Shown("refuelText"));
+
+        Run("watchVideoButtonFun_FuelScreen");
+        Assert.Equal("200 %", TextOf("refuelPercentageText"));
+        Assert.True(BikeFuel.doubleFuel);
+        Assert.Equal(200, BikeFuel.powerShift);
+
+        Assert.Contains("IAS_Manager: main banners reset", Run("fuelCOntinueButton"));
+        Assert.True(ObjectivesManagerScript.isVehicleNeedInstantiation);
+        Assert.True(Shown("loadingAdvert"));
+        Assert.False(Shown("refuelWindow"));
+        Run("wait 3.1");
+        Assert.False(Shown("GUI_Controls") || Shown("CAR"));
+        Run("wait 0.1");
+        Assert.True(Shown("GUI_Controls") && Shown("CAR"));
+
+        Run("UIManager.bikeFuel=true", "wait 5.2", "AdColony.videoAvailable=false", "watchVideoButtonFun_FuelScreen");
+        Assert.True(Shown("videoNotAvailableText_FuelScreen"));
+        Assert.False(Shown("watchVideoAddButton_FuelScreen"));
+        Run("wait 3");
+        Assert.True(Shown("watchVideoAddButton_FuelScreen"));
+        Assert.False(Shown("videoNotAvailableText_FuelScreen"));
+    }
+
+    [Fact]
     public void NextLoadsTheLevelAndBringsBackControlsAndCarAfterTheAdvert()
     {
         NewRun();

@@ -85,6 +85,7 @@ public class UIManager : MonoBehaviour
         loadingpanel.SetActive(false);
         buttonAudioSource = gameObject.AddComponent<AudioSource>();
         BikeFuel.objectiveCollectAudioClip = soundClips[2];
+        AdColony.OnVideoFinished = videoFinished;
 
     }
 
