@@ -155,6 +155,26 @@ public class GameTests
     }
 
     [Fact]
+    public void CarouselStepsThroughAllSevenVehiclesAndWraps()
+    {
+        NewRun();
+        Run("OnPlayButton");
+        var garage = Get("playScreenManager").GetComponent<VehicleSelectionManager>();
+
+        foreach (var (button, expected) in new[] { ("GarageRight", new[] { 1, 2, 3, 4, 5, 6, 0 }), ("GarageLeft", new[] { 6, 5, 4, 3, 2, 1, 0 }) })
+        {
+            foreach (int vehicle in expected)
+            {
+                Run(button);
+                Assert.Equal(new[] { "vehicle" + vehicle }, Enumerable.Range(0, 7).Select(i => "vehicle" + i).Where(Shown));
+                Assert.True(Shown("vehicleButtonHighlight" + vehicle));
+                Assert.Equal(garage.vehiclesTopSpeedValue[vehicle], SliderOf("topSpeedSlider"));
+                Assert.Equal(vehicle == 0 ? "Free" : "$" + garage.vehiclesPrice[vehicle], TextOf("vehiclePriceValueText"));
+            }
+        }
+    }
+
+    [Fact]
     public void BuyTakesExactCashAndUnlocksButTooLittleShowsTheError()
     {
         NewRun();

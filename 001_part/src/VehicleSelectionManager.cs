@@ -361,8 +361,8 @@ public class VehicleSelectionManager : MonoBehaviour
     }
 
     /// <summary>
-    /// CarNumber steps 0..6 and wraps from 6 to 0. It is the carousel position, and the vehicle
-    /// shown is whichever method its branch calls, so it can differ from currentSelectedVehicle.
+    /// CarNumber steps 0..6 and wraps from 6 to 0. It is the carousel position, and position N
+    /// shows vehicle N.
     /// </summary>
     public void GarageRight()
     {
@@ -371,11 +371,11 @@ public class VehicleSelectionManager : MonoBehaviour
             CarNumber++;
             if (CarNumber == 1)
             {
-                vehiceTwoButtonFun();
+                vehiceOneButtonFun();
             }
             else if (CarNumber == 2)
             {
-                vehiceThreeButtonFun();
+                vehiceTwoButtonFun();
             }
             else if (CarNumber == 3)
             {
@@ -391,7 +391,7 @@ public class VehicleSelectionManager : MonoBehaviour
             }
             else if (CarNumber == 6)
             {
-                vehiceOneButtonFun();
+                vehiceSixButtonFun();
             }
         }
         else if (CarNumber == 6)
@@ -415,11 +415,11 @@ public class VehicleSelectionManager : MonoBehaviour
             }
             else if (CarNumber == 1)
             {
-                vehiceTwoButtonFun();
+                vehiceOneButtonFun();
             }
             else if (CarNumber == 2)
             {
-                vehiceThreeButtonFun();
+                vehiceTwoButtonFun();
             }
             else if (CarNumber == 3)
             {
@@ -439,7 +439,7 @@ public class VehicleSelectionManager : MonoBehaviour
         else if (CarNumber == 0)
         {
             CarNumber = 6;
-            vehiceOneButtonFun();
+            vehiceSixButtonFun();
         }
     }
 
