@@ -228,13 +228,19 @@ public class GameTests
 
         Run("OnPlayButton", "AdColony.videoAvailable=false", "watchVideoButtonFun");
         Assert.Equal(200, PlayerInfo.totalCash);
-        Assert.True(Shown("videoNotAvailableText"));
-        Assert.False(Shown("watchVideoAddButton"));
+        AssertGivesWayForThreeSeconds("watchVideoAddButton", "videoNotAvailableText");
+    }
+
+    /// <summary>Right after a click on button with no video, its message shows for 3 s.</summary>
+    static void AssertGivesWayForThreeSeconds(string button, string message)
+    {
+        Assert.True(Shown(message));
+        Assert.False(Shown(button));
         Run("wait 2.9");
-        Assert.True(Shown("videoNotAvailableText"));
+        Assert.True(Shown(message));
         Run("wait 0.1");
-        Assert.True(Shown("watchVideoAddButton"));
-        Assert.False(Shown("videoNotAvailableText"));
+        Assert.True(Shown(button));
+        Assert.False(Shown(message));
     }
 
     [Fact]
@@ -267,11 +273,7 @@ public class GameTests
         Assert.True(Shown("GUI_Controls") && Shown("CAR"));
 
         Run("UIManager.bikeFuel=true", "wait 5.2", "AdColony.videoAvailable=false", "watchVideoButtonFun_FuelScreen");
-        Assert.True(Shown("videoNotAvailableText_FuelScreen"));
-        Assert.False(Shown("watchVideoAddButton_FuelScreen"));
-        Run("wait 3");
-        Assert.True(Shown("watchVideoAddButton_FuelScreen"));
-        Assert.False(Shown("videoNotAvailableText_FuelScreen"));
+        AssertGivesWayForThreeSeconds("watchVideoAddButton_FuelScreen", "videoNotAvailableText_FuelScreen");
     }
 
     [Fact]
