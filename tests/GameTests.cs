@@ -110,6 +110,7 @@ public class GameTests
         string output = Run("OnMoreGames", "rateMeButton", "privacyPolicy");
 
         Assert.Equal(3, output.Split('\n').Count(l => l.StartsWith("Application.OpenURL: http")));
+        Assert.Contains("Application.OpenURL: https://play.google.com/store/apps/details?id=" + ProductInfo.BundleIdentifier + "\n", output);
     }
 
     [Fact]

@@ -8,7 +8,7 @@ public class ProductInfo : MonoBehaviour {
 	public const string ProductName = "Police Cop Car Driving 3D";
 	public const string BundleIdentifier = "com.Zentrix.PoliceCopCarDriving3D";
 
-	public const string RateMeUrl = "https://play.google.com/store/apps/details?id=com.Zentrix.FlyingFreeCar3DSimulator";
+	public const string RateMeUrl = "https://play.google.com/store/apps/details?id=" + BundleIdentifier;
 	public const string MoreGamesUrl = "https://play.google.com/store/apps/developer?id=Zentrix.";
 	public const string BundleVersion = "1.0";
 	/// <summary>

@@ -418,7 +418,7 @@ public class UIManager : MonoBehaviour
     public void rateMeButton()
     {
         buttonClickSoundFun();
-        Application.OpenURL("https://play.google.com/store/apps/details?id=com.examplestudio.FlyingFreeCar3DSimulator");
+        Application.OpenURL(ProductInfo.RateMeUrl);
     }
 
     /// <summary>
