@@ -464,9 +464,9 @@ public class UIManager : MonoBehaviour
         isGraarageScreenWatchVideoButtonCLicked = true;
         isFuelScreenWatchVideoButtonCLicked = false;
         buttonClickSoundFun();
-        if (AdColony.IsVideoAvailable("YOUR_ADCOLONY_ZONE_ID"))
+        if (AdColony.IsVideoAvailable(ProductInfo.adcolonyZoneId))
         {
-            AdColony.ShowVideoAd("YOUR_ADCOLONY_ZONE_ID");
+            AdColony.ShowVideoAd(ProductInfo.adcolonyZoneId);
         }
         else
         {
@@ -512,9 +512,9 @@ public class UIManager : MonoBehaviour
         isGraarageScreenWatchVideoButtonCLicked = false;
         isFuelScreenWatchVideoButtonCLicked = true;
         buttonClickSoundFun();
-        if (AdColony.IsVideoAvailable("YOUR_ADCOLONY_ZONE_ID"))
+        if (AdColony.IsVideoAvailable(ProductInfo.adcolonyZoneId))
         {
-            AdColony.ShowVideoAd("YOUR_ADCOLONY_ZONE_ID");
+            AdColony.ShowVideoAd(ProductInfo.adcolonyZoneId);
         }
         else
         {
