@@ -15,7 +15,7 @@ public class Distance : MonoBehaviour
 	{
 		var origin = GetComponent<Rigidbody>().position;
 		var Ray_to_target = new Ray(origin, Target_to_look_at.position - origin);
-		RaycastHit Hit_at_target= new RaycastHit();
+		RaycastHit Hit_at_target;
 		// Tests only the target's collider, so nothing in between blocks it; on a miss the last
 		// distance stays, 0 before any hit.
 		if (Target_to_look_at.GetComponent<Collider>().Raycast(Ray_to_target,out Hit_at_target, Mathf.Infinity))
