@@ -8,7 +8,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of ../shared/JOBS.md, driven through the example host as a user types it.
+/// One test for each thing the game must do, driven through the example host as a user types it.
 /// </summary>
 public class GameTests
 {
